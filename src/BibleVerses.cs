@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+[CreateAssetMenu(menuName = "Bible Verse")]
+public class BibleVerses : ScriptableObject
+{
+    public string Text;
+    public string Headline;
+}
