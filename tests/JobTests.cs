@@ -70,7 +70,10 @@ public class JobTests
         WalkTo(2);
         Do("press Submit", "press Submit");
         Assert.Equal(Line("ReceiveVerse"), Text("TextBox"));
-        Do("press Submit", "press Submit", "press Submit");
+        Do("press Submit");
+        Assert.Equal(1, GameVars.Instance.versesFound);
+        Do("press Submit", "press Submit");
+        Assert.False(Shown("DialogueUI"));
         Assert.Equal(1, GameVars.Instance.versesFound);
 
         Do("press Escape", "click bibleButton");
