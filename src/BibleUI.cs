@@ -72,8 +72,6 @@ public class BibleUI : MonoBehaviour
         {
             verseButton9.gameObject.SetActive(true);
             verseButton9.GetComponentInChildren<TextMeshProUGUI>().text = verse9.Headline;
-            // AddListener runs on every enable, so reopening the menu stacks another listener on
-            // the same button.
             verseButton9.onClick.AddListener(btn9Click);
         }
         if(number >= 8)
@@ -132,6 +130,23 @@ public class BibleUI : MonoBehaviour
             EventSystem.current.SetSelectedGameObject(backButton.gameObject);
         }
         backButton.onClick.AddListener(backButtonClicked);
+    }
+
+    /// <summary>
+    /// Listeners are added on every enable, so all are removed on disable to keep one per button.
+    /// </summary>
+    void OnDisable()
+    {
+        verseButton1.onClick.RemoveAllListeners();
+        verseButton2.onClick.RemoveAllListeners();
+        verseButton3.onClick.RemoveAllListeners();
+        verseButton4.onClick.RemoveAllListeners();
+        verseButton5.onClick.RemoveAllListeners();
+        verseButton6.onClick.RemoveAllListeners();
+        verseButton7.onClick.RemoveAllListeners();
+        verseButton8.onClick.RemoveAllListeners();
+        verseButton9.onClick.RemoveAllListeners();
+        backButton.onClick.RemoveAllListeners();
     }
 
     void Update()

@@ -9,8 +9,7 @@ public class Encounter
 
     public FollowerData GenerateFollower()
     {
-        // Unity's int Random.Range excludes the maximum, so LevelMax itself never rolls unless it
-        // equals LevelMin.
-        return FollowerData.Create(Species, Random.Range(LevelMin, LevelMax));
+        // Unity's int Random.Range excludes its maximum, so one is added to let LevelMax roll.
+        return FollowerData.Create(Species, Random.Range(LevelMin, LevelMax + 1));
     }
 }

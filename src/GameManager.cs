@@ -168,7 +168,8 @@ public class GameManager : MonoBehaviour
     public void ClosePauseScreen()
     {
         PauseScreen.SetActive(false);
-        FindObjectOfType<PlayerMovement>().enabled = true;
+        // A battle or dialogue paused behind the menu keeps the player still.
+        FindObjectOfType<PlayerMovement>().enabled = !IsInBattle() && !IsInDialogue();
     }
     
     

@@ -44,13 +44,13 @@ public class StartUI : MonoBehaviour
 
     public IEnumerator StartGame()
     {
+        // Blocks a second click from starting another fade and event.
+        startButton.interactable = false;
         FlakingoAudio.Play();
         Fader.gameObject.SetActive(true);
         Fader.DOFade(1, 0.5f);
         // Waits out the 0.5 s fade so subscribers see a fully black screen.
         yield return new WaitForSeconds(0.5f);
-        // Blocks a second click from starting another fade and event.
-        startButton.interactable = false;
         if (OnMenuClicked != null)
         {
             OnMenuClicked(0);

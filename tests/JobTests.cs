@@ -18,7 +18,9 @@ public class JobTests
 
         Do("wait 8", "click endButton");
         Assert.True(Host.QuitRequested);
-        Do("click startButton", "wait 1");
+        Do("click startButton");
+        Assert.Contains("[startButton] Start (can't be clicked)", Program.Screen());
+        Do("wait 1");
         Assert.False(Shown("StartMenuUI"));
     }
 
@@ -37,6 +39,8 @@ public class JobTests
         Intro();
         Do("press Submit");
         Assert.Equal(Line("TimDrift", 0), Text("TextBox"));
+        Do("press Escape", "click resumeButton", "move 1 0 0.5");
+        Assert.Equal(-0.232f, Player.x, 3);
         Do("press Submit");
         Assert.Equal(Line("TimDrift", 1), Text("TextBox"));
         Do("press Submit");
@@ -76,14 +80,20 @@ public class JobTests
         Assert.False(Shown("DialogueUI"));
         Assert.Equal(1, GameVars.Instance.versesFound);
 
-        Do("press Escape", "click bibleButton");
+        Do("press Escape", "click bibleButton", "click backButton", "click bibleButton");
         Assert.True(Shown("verseButton1"));
         Assert.False(Shown("verseButton2"));
+        int clicks = 0;
+        BibleUI.BibleViewClicked count = index => clicks++;
+        BibleUI.OnClicked += count;
         Do("click verseButton1");
+        Assert.Equal(1, clicks);
         Assert.Equal(Resources.Load<BibleVerses>("Verses/1").Text, Text("paragraph"));
         Do("press Escape");
         Assert.False(Shown("paragraph"));
         Do("click backButton");
+        BibleUI.OnClicked -= count;
+        Assert.Equal(2, clicks);
         Assert.False(Shown("bibleScreen"));
         Do("click resumeButton");
     }
