@@ -96,7 +96,7 @@ public class FollowerData {
         var speciesValues = GetSpecies();
 
         // Tim feels that his HP gets lowered when he is E V O L V I N G 
-        var hpPercentage = (float)CurrentHp / (float)Hp;
+        var hpPercentage = (float)CurrentHp / Hp;
 
         Hp += HpEv + UnityEngine.Random.Range(speciesValues.HpIncreaseMin, speciesValues.HpIncreaseMax);
         CurrentHp = (int)Math.Round(Hp * hpPercentage);

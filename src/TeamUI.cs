@@ -50,7 +50,6 @@ public class TeamUI : MonoBehaviour
     {
         FollowerData follower = GameVars.Instance.Followers[memberId];
         TextMeshProUGUI btnText = btn.GetComponentInChildren<TextMeshProUGUI>();
-        RectTransform rt = spritePreview.GetComponent<RectTransform>();
         var colors = btn.colors;
 
         // An empty slot is shown grey, unclickable and blank.
@@ -93,7 +92,7 @@ public class TeamUI : MonoBehaviour
             religionFriendlyName = "Almighty Being";
         }
 
-        btnText.text = $"<b>{follower.Nickname}\n</b>Lvl.{follower.GetLevel()} {religionFriendlyName}{string.Empty}";
+        btnText.text = $"<b>{follower.Nickname}\n</b>Lvl.{follower.GetLevel()} {religionFriendlyName}";
     }
 
     void OnEnable()
