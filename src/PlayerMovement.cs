@@ -6,7 +6,7 @@ public class PlayerMovement : MonoBehaviour
     private Animator _animator;
     private SpriteRenderer _sr;
     private Rigidbody2D _rigidbody2D;
-    private UnityEngine.Vector2 _movement;
+    private Vector2 _movement;
     public bool AbleToMove = true;
     private int _encounterValue = 0;
     private float _nextEncounter;
@@ -34,7 +34,7 @@ public class PlayerMovement : MonoBehaviour
 
     private void OnDisable()
     {
-        _movement = new UnityEngine.Vector2(0f, 0f);
+        _movement = Vector2.zero;
         _rigidbody2D.velocity = Vector3.zero;
         _rigidbody2D.bodyType = RigidbodyType2D.Static;
         Input.ResetInputAxes();
@@ -51,7 +51,7 @@ public class PlayerMovement : MonoBehaviour
         float y = Input.GetAxisRaw("Vertical");
 
         // Normalised so diagonal movement is no faster than straight movement.
-        _movement = new UnityEngine.Vector2(x, y).normalized;
+        _movement = new Vector2(x, y).normalized;
 
         if (_animator != null)
         {
@@ -65,34 +65,34 @@ public class PlayerMovement : MonoBehaviour
 
         if (Input.GetButtonDown("Submit"))
         {
-            int x2, y2;
+            int lookX, lookY;
 
             // Facing direction is read from the sprite name; a side sprite not flipped faces left,
             // everything else falls through to right.
             var spriteName = _sr.sprite.name;
             if (spriteName.Contains("vorne"))
             {
-                x2 = 0;
-                y2 = -1;
+                lookX = 0;
+                lookY = -1;
             }
             else if (spriteName.Contains("hinten"))
             {
-                x2 = 0;
-                y2 = 1;
+                lookX = 0;
+                lookY = 1;
 
             }
             else if (spriteName.Contains("seite") && !_sr.flipX)
             {
-                x2 = -1;
-                y2 = 0;
+                lookX = -1;
+                lookY = 0;
             }
             else
             {
-                x2 = 1;
-                y2 = 0;
+                lookX = 1;
+                lookY = 0;
             }
 
-            var lookingAt = new Vector2(x2, y2);
+            var lookingAt = new Vector2(lookX, lookY);
             // The ray starts 0.1 above the pivot and reaches 0.2, so only adjacent objects can be
             // interacted with.
             RaycastHit2D hit = Physics2D.Raycast(new Vector2(transform.position.x, transform.position.y + 0.1f), lookingAt, 0.2f);
