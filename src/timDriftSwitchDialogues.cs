@@ -12,7 +12,7 @@ public class timDriftSwitchDialogues : MonoBehaviour
     }
 
     /// <summary>
-    /// Checked every frame so the dialogue switches as soon as the team count reaches six.
+    /// Checked every frame so the dialogue switches as soon as the total follower count reaches six.
     /// </summary>
     void Update()
     {
