@@ -32,10 +32,9 @@ public class GameVars
         totalFollowers++;
         for (int i = 0; i < Followers.Length; ++i)
         {
-            var f = Followers[i];
             // Fills the first empty slot, so gaps left by removal are reused; returns false when
             // all six are taken.
-            if (f == null)
+            if (Followers[i] == null)
             {
                 Followers[i] = follower;
 
@@ -50,10 +49,9 @@ public class GameVars
     {
         for (int i = 0; i < Followers.Length; ++i)
         {
-            var f = Followers[i];
             // Matches by reference and clears every slot holding that object, leaving gaps rather
             // than compacting.
-            if (ReferenceEquals(f, follower))
+            if (ReferenceEquals(Followers[i], follower))
                 Followers[i] = null;
         }
     }
